@@ -209,13 +209,12 @@ public class BallController : MonoBehaviour
                 SimpleCameraShake.Instance.StartShake();
             }
 
-            // The finish line ends play, and gameoverTimer is set to 0 after the countdown flag is
-            // set.
+            // The finish line ends play and clears the countdown, so no loss follows the win.
             if (other.gameObject.tag == "Finish")
             {
                 GameController.instance.StopGame();
                 GameController.instance.WinGame();
-                GameController.instance.gameoverTimerstart = true;
+                GameController.instance.gameoverTimerstart = false;
                 instance.gameoverTimer = 0;
                 return;
             }
