@@ -124,7 +124,6 @@ namespace UnityEngine
             p.children.Add(this);
         }
 
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
         public void Rotate(float x, float y, float z) => localRotation = localRotation * Quaternion.Euler(x, y, z);
@@ -213,7 +212,7 @@ namespace UnityEngine
         public void AddTorque(Vector3 torque, ForceMode mode) => angularVelocity = angularVelocity + torque;
     }
 
-    public enum ForceMode { Force, Impulse }
+    public enum ForceMode { Impulse }
 
     /// <summary>A box of this size, centred on its object, axis-aligned in world space.</summary>
     public class Collider : Component
