@@ -13,7 +13,7 @@ using UnityEngine.UI;
 public static class Host
 {
     public const string SceneName = "Game";
-    public static readonly Dictionary<string, (GameObject button, Action handler)> buttons =
+    static readonly Dictionary<string, (GameObject button, Action handler)> buttons =
         new Dictionary<string, (GameObject, Action)>();
     static readonly List<GameObject> panels = new List<GameObject>();
 
@@ -92,7 +92,8 @@ public static class Host
         var s = new StringBuilder("panels: " + string.Join(", ", panels.Where(p => p.activeInHierarchy).Select(p => p.name)));
         foreach (var g in Engine.Live())
         {
-            if (g.GetComponent<Text>() != null) s.Append("\n" + g.name + ": " + g.GetComponent<Text>().text);
+            var text = g.GetComponent<Text>();
+            if (text != null) s.Append("\n" + g.name + ": " + text.text);
             var image = g.GetComponent<Image>();
             if (image != null) s.Append("\n" + g.name + ": " + (image.sprite != null ? image.sprite.name : "fill " + image.fillAmount.ToString("0.00")));
         }
