@@ -146,7 +146,8 @@ public static class Host
         menu.CurrentLevel = Label("CurrentLevel", hud);
         menu.NextLevel = Label("NextLevel", hud);
         menu.CurrentLevelGamePlay = Label("CurrentLevelGamePlay", hud);
-        menu.reastartButtonObject = Obj("RestartButton", hud);
+        Button("HudRestart", hud, menu.RestartButton);
+        menu.reastartButtonObject = buttons["HudRestart"].button;
         Button("Pause", hud, menu.PauseGame);
 
         menu.WinPanel = Panel("Canvas2", false);
