@@ -113,7 +113,7 @@ public class MenuController : MonoBehaviour
         // earlier load.
         WinPanel = GameObject.Find("Canvas2");
         LosePanel = GameObject.Find("LoseGamePanel");
-        LosePanel.SetActive(false);
+        if (LosePanel != null) LosePanel.SetActive(false);
         GameController.gamerestarted = true;
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
@@ -137,7 +137,7 @@ public class MenuController : MonoBehaviour
         Debug.LogError("走到这了RestartButton2 2");
         
         LosePanel = GameObject.Find("LoseGamePanel");
-        LosePanel.SetActive(false);
+        if (LosePanel != null) LosePanel.SetActive(false);
         
         Debug.LogError("走到这了RestartButton2 3");
         

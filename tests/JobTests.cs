@@ -216,6 +216,14 @@ public class JobTests : IDisposable
             Assert.Equal("关卡 2", Text("CurrentLevelGamePlay"));
             Assert.Equal("6", Text("Score"));
         }
+
+        // In play the lose panel is not shown: both restarts reload all the same.
+        Play("drag 0.5 1", "wait 1", "click HudRestart");
+        Assert.Equal("6", Text("Score"));
+        Play("drag 0.5 1", "wait 1");
+        Menu.RestartButton2();
+        Play("wait 0.1");
+        Assert.Equal(("6", true), (Text("Score"), Game.GameInPlay));
     }
 
     [Fact]
