@@ -63,6 +63,8 @@ public class SDKManager : MonoBehaviour
     public void AdShowRequest_Unity(ushort Type, int ID = 44855)
     {
         Debug.Log(("ShowType======>>>>>>" + Type));
+        // As in Start: the Android activity exists only there.
+        if (Application.platform != RuntimePlatform.Android) return;
 
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
