@@ -44,7 +44,7 @@ public class BreakingGlass : MonoBehaviour
         for (int j = 0; j < 4; j++)
         {
             transform.GetChild(j).GetComponent<Rigidbody>().velocity = Vector3.zero;
-            transform.GetChild(j).transform.position = _startingPosition[j];
+            transform.GetChild(j).position = _startingPosition[j];
         }
     }
 }

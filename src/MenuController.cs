@@ -57,7 +57,7 @@ public class MenuController : MonoBehaviour
         CurrentLevel.text = GameController.instance.CurrentLevel.ToString();
         NextLevel.text = (GameController.instance.CurrentLevel + 1).ToString();
         // Label prefix "关卡 " is Chinese for "Level ".
-        CurrentLevelGamePlay.text = "关卡 " + GameController.instance.CurrentLevel.ToString();
+        CurrentLevelGamePlay.text = "关卡 " + GameController.instance.CurrentLevel;
 
         GameOverCurrentLevel.text = GameController.instance.CurrentLevel.ToString();
         GameOverNextLevel.text = (GameController.instance.CurrentLevel + 1).ToString();
@@ -201,7 +201,7 @@ public class MenuController : MonoBehaviour
         ProgressBarImage.transform.parent.gameObject.SetActive(false);
         CurrentLevel.gameObject.SetActive(false);
         NextLevel.gameObject.SetActive(false);
-        reastartButtonObject.gameObject.SetActive(false);
+        reastartButtonObject.SetActive(false);
     }
 
     void ShowLosePanelNow() {

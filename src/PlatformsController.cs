@@ -38,7 +38,7 @@ public class PlatformsController : MonoBehaviour
                         // With rotateall set, every sibling of the chosen hurdle turns together.
                         foreach (Transform hurdle in HurdletoRotate.transform.parent)
                         {
-                            hurdle.transform.Rotate(0, 0, _diff * GameController.instance.RotateSpeed);
+                            hurdle.Rotate(0, 0, _diff * GameController.instance.RotateSpeed);
                         }
                     }
                 }

@@ -62,7 +62,7 @@ public class SDKManager : MonoBehaviour
 
     public void AdShowRequest_Unity(ushort Type, int ID = 44855)
     {
-        Debug.Log(("ShowType======>>>>>>" + Type));
+        Debug.Log("ShowType======>>>>>>" + Type);
         // As in Start: the Android activity exists only there.
         if (Application.platform != RuntimePlatform.Android) return;
 
@@ -95,7 +95,7 @@ public class SDKManager : MonoBehaviour
     public void onAdClose(object obj)
     {
         // PlayerPrefs.GetInt gives 0 for a key that was never saved.
-        Debug.LogError("这里是onAdClose      " + PlayerPrefs.GetInt("chongxin") + "    " + PlayerPrefs.GetInt("xiayiguan")+"   "+ InitialCanvasState.instance.kaishi.ToString());
+        Debug.LogError("这里是onAdClose      " + PlayerPrefs.GetInt("chongxin") + "    " + PlayerPrefs.GetInt("xiayiguan")+"   "+ InitialCanvasState.instance.kaishi);
     }
 
     public void onAdShow(object obj)
@@ -116,7 +116,7 @@ public class SDKManager : MonoBehaviour
 
     public void onShowMsg(object obj)
     {
-        Debug.LogError("这里是onShowMsg      " + PlayerPrefs.GetInt("chongxin") + "    " + PlayerPrefs.GetInt("xiayiguan") + "   " + InitialCanvasState.instance.kaishi.ToString());
+        Debug.LogError("这里是onShowMsg      " + PlayerPrefs.GetInt("chongxin") + "    " + PlayerPrefs.GetInt("xiayiguan") + "   " + InitialCanvasState.instance.kaishi);
     }
 
     public void EventDispatch(object obj)

@@ -7,7 +7,7 @@ public class SimpleCameraShake : MonoBehaviour {
     public float shakeDuration = 0.5f;
     public float shakeMagnitude = 0.1f;
     public Transform shakeCam;
-    Vector3 startPos= new Vector3(0,0,0);
+    Vector3 startPos= Vector3.zero;
     public bool canshake;
     public static SimpleCameraShake Instance
     {
