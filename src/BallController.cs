@@ -8,7 +8,6 @@ using UnityEngine;
 /// </summary>
 public class BallController : MonoBehaviour
 {
-    // Start is called before the first frame update
     private static BallController instance;
 
     public Renderer rend;

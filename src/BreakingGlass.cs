@@ -8,7 +8,6 @@ using UnityEngine;
 /// </summary>
 public class BreakingGlass : MonoBehaviour
 {
-    // Start is called before the first frame update
     private Vector3[] _startingPosition;
 
 

@@ -10,7 +10,6 @@ public class MenuController : MonoBehaviour
 {
     public GameObject ExitUI;
 
-    // Use this for initialization
     public static MenuController instance;
 
     public Text ScoreText;

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 /// </summary>
 public class count : MonoBehaviour
 {
-    // Start is called before the first frame update
     private float s;
     void Start()
     {
