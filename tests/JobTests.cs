@@ -9,7 +9,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The jobs of ../shared/JOBS.md, played through the host example's scene and typed input.
+/// What the player does, played through the host example's scene and typed input.
 /// </summary>
 public class JobTests : IDisposable
 {
